@@ -187,11 +187,11 @@ namespace Talvodor.Converter
             for (int i = 0; i < pages.Count; i++)
             {
                 objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 3 0 R >> >> /Contents " + (5 + 2 * i) + " 0 R >>");
-                objects.Add(Stream("", Latin1.GetBytes(pages[i])));
+                objects.Add(StreamObject("", Latin1.GetBytes(pages[i])));
             }
             if (metadata != null)
             {
-                objects.Add(Stream("/Type /Metadata /Subtype /XML ", metadata));
+                objects.Add(StreamObject("/Type /Metadata /Subtype /XML ", metadata));
             }
 
             StringBuilder pdf = new StringBuilder("%PDF-1.4\n");
@@ -207,7 +207,7 @@ namespace Talvodor.Converter
             return Latin1.GetBytes(pdf.ToString());
         }
 
-        private static string Stream(string entries, byte[] data)
+        private static string StreamObject(string entries, byte[] data)
         {
             return "<< " + entries + "/Length " + data.Length + " >>\nstream\n" + Latin1.GetString(data) + "\nendstream";
         }
