@@ -71,7 +71,7 @@ namespace Talvodor.Converter
                     ServicePoint = "tcp://" + ServicePoint + ":7981/O2PService";
                 }
 
-                if (bSecure)
+                if (bSecure && System.Runtime.Remoting.Channels.ChannelServices.GetChannel("tcp") == null)
                 {
                     System.Collections.Hashtable httpProps = new System.Collections.Hashtable();
 
