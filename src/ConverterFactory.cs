@@ -73,14 +73,14 @@ namespace Talvodor.Converter
 
                 if (bSecure && System.Runtime.Remoting.Channels.ChannelServices.GetChannel("tcp") == null)
                 {
-                    System.Collections.Hashtable httpProps = new System.Collections.Hashtable();
+                    System.Collections.Hashtable channelProps = new System.Collections.Hashtable();
 
-                    httpProps["impersonationLevel"] = "Identify";
-                    httpProps["authenticationPolicy"] = "AuthPolicy, Policy";
-                    httpProps["tokenImpersonationLevel"] = "impersonation";
-                    httpProps["secure"] = "true";
+                    channelProps["impersonationLevel"] = "Identify";
+                    channelProps["authenticationPolicy"] = "AuthPolicy, Policy";
+                    channelProps["tokenImpersonationLevel"] = "impersonation";
+                    channelProps["secure"] = "true";
                     System.Runtime.Remoting.Channels.ChannelServices.RegisterChannel(
-                        new System.Runtime.Remoting.Channels.Tcp.TcpClientChannel(httpProps, null), false);
+                        new System.Runtime.Remoting.Channels.Tcp.TcpClientChannel(channelProps, null), false);
 
                 }
 
